@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using LanneRio.Input;
-using LanneRio.Util;
 
 namespace Bricked
 {

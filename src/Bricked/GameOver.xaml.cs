@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Text.RegularExpressions;
 using LanneRio.Input;
-using LanneRio.Util;
 using System.Windows.Resources;
 
 namespace Bricked
