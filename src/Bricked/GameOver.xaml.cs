@@ -44,7 +44,7 @@ namespace Bricked
             errorText.Visibility = System.Windows.Visibility.Collapsed;
             textboxName.Visibility = System.Windows.Visibility.Visible;
             submitHighscore.Visibility = System.Windows.Visibility.Visible;
-            sendingtext.Visibility = System.Windows.Visibility.Collapsed;
+            sendingtext.Visibility = System.Windows.Visibility.Visible;
         }
 
         private void Submit_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

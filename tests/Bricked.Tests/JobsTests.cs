@@ -112,11 +112,7 @@ namespace Bricked.Tests
             Assert.Null(Play.shown("life2"));
             Assert.NotNull(Play.shown("life1"));
 
-            for (int i = 0; i < 40 && Play.screens().curScreens.Last() == 3; i++)
-            {
-                Play.press(Key.Space);
-                Host.Wait(100);
-            }
+            Play.game_over();
             Assert.Equal(new short[] { 3, 4 }, Play.screens().curScreens);
             Assert.Contains("GameOver", Host.Show());
             Assert.Contains("Game 0,0 1", Host.Show());

@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using LanneRio;
+using LanneRio.Input;
 using Stubs.Silverlight;
 using Xunit;
 
@@ -40,6 +44,20 @@ namespace Bricked.Tests
             Host.Wait(1);
         }
 
+        /// <summary>
+        /// Launches ball after ball with the bat held to the left, until the game is over.
+        /// </summary>
+        public static void game_over()
+        {
+            Host.Down(Key.Left);
+            for (int i = 0; i < 40 && screens().curScreens.Last() == 3; i++)
+            {
+                press(Key.Space);
+                Host.Wait(100);
+            }
+            Host.Up(Key.Left);
+        }
+
         public static void press(Key key)
         {
             Host.Down(key);
@@ -55,6 +73,67 @@ namespace Bricked.Tests
             var app = new Application();
             app.Startup += (sender, e) => app.RootVisual = root;
             Host.Start(app);
+        }
+
+        /// <summary>
+        /// A page of the test's own that shows a screen and hands it the mouse, as MainPage does.
+        /// </summary>
+        public static void host_screen(UIElement screen, MouseHandler mouse)
+        {
+            var page = new UserControl();
+            var canvas = new Canvas();
+            page.Content = canvas;
+            canvas.Children.Add(screen);
+            page.MouseMove += mouse.set_location;
+            page.MouseLeftButtonUp += mouse.set_leftUp;
+            page.MouseLeftButtonDown += mouse.set_leftDown;
+            host(page);
+        }
+
+        /// <summary>
+        /// Starts the highscore server on a free loopback port and points the web requests at it,
+        /// as http_proxy points the game.
+        /// </summary>
+        public static HttpListener server()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            return Stubs.HighscoreServer.Program.Start(port);
+        }
+
+        static int port;
+
+        /// <summary>
+        /// What the server holds for a game, asked directly.
+        /// </summary>
+        public static string scores(int game)
+        {
+            using (var client = new HttpClient())
+                return client.GetStringAsync("http://127.0.0.1:" + port + "/games/get.php?game=" + game).Result;
+        }
+
+        /// <summary>
+        /// Sends a score through the game's own HighscoreData and waits for the answer.
+        /// </summary>
+        public static void send(short game, string name, string score)
+        {
+            var data = new LanneRio.ExtraScreens.highscores.HighscoreData();
+            data.send_data(game, name, score);
+            wait_until(() => !data.sending);
+        }
+
+        /// <summary>
+        /// Points the web requests at a listener that never answers, so they stay under way.
+        /// </summary>
+        public static TcpListener silent()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            return listener;
         }
 
         public static ScreenManager screens()
