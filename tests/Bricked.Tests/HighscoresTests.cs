@@ -26,7 +26,7 @@ namespace Bricked.Tests
                 Play.to_menu();
                 Host.Click(200, 180);
                 Host.Wait(110);
-                Assert.NotNull(Play.shown("levelLoadingText"));
+                Assert.True(shows("levelLoadingText", "Loading..."));
 
                 using (HttpListener server = Play.server())
                 {
@@ -42,6 +42,7 @@ namespace Bricked.Tests
                     Assert.True(shows("levelScoresName2", "ann"));
                     Assert.True(shows("levelScoresScore2", "120"));
                     Assert.True(shows("levelScoresName3", ""));
+                    Assert.StartsWith("TextBlock levelScoresScore2 1050,95 ", Play.shown("levelScoresScore2"));
                     Assert.Null(Play.shown("levelLoadingText"));
                 }
             }

@@ -32,7 +32,7 @@ namespace Bricked.Tests
             Play.to_menu();
             Host.Click(200, 130);
             Host.Wait(160);
-            Assert.NotNull(Play.shown("screen2_instructions"));
+            Assert.Contains("\"Left and Right move the bat, Space launches the ball", Host.Show());
             Assert.Contains("images/Menu.png", Host.Show());
             Assert.DoesNotContain("images/PlayGame.png", Host.Show());
 
@@ -157,7 +157,7 @@ namespace Bricked.Tests
             Host.Wait(150);
             Host.Click(300, 320);
             Host.Wait(1);
-            Assert.NotNull(Play.shown("quitMessage"));
+            Assert.EndsWith("\"Quit to the menu?\"", Play.shown("quitMessage"));
             Assert.Contains("images/Yes.png", Host.Show());
             Host.Click(500, 310);
             Host.Wait(1);
