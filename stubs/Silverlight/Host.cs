@@ -24,9 +24,11 @@ namespace Stubs.Silverlight
         static Application app;
         static TextBox focused;
         // Frames run at FrameTime apart until pacedUntil; a test's frames run back to back but for
-        // those just after a click, so that a click falls in one frame as at 60 a second.
+        // those just after a click. The frame after a click runs at once and the next not before
+        // holdUntil, so that the click falls in one frame, as it mostly does at 60 a second.
         static DateTime pacedUntil;
         static DateTime nextFrame;
+        static DateTime holdUntil;
 
         class FrameContext : SynchronizationContext
         {
@@ -127,6 +129,8 @@ namespace Stubs.Silverlight
                     now = nextFrame;
                 }
                 nextFrame = now + FrameTime;
+                if (nextFrame < holdUntil)
+                    nextFrame = holdUntil;
 
                 int posted = queue.Count;
                 Action action;
@@ -154,8 +158,7 @@ namespace Stubs.Silverlight
 
         /// <summary>
         /// The button goes down and up on the element under the pointer and on up to the root; a
-        /// TextBox there takes the focus. The next frame follows in a few milliseconds, the one
-        /// after it a frame later.
+        /// TextBox there takes the focus.
         /// </summary>
         public static void Click(double x, double y)
         {
@@ -167,7 +170,8 @@ namespace Stubs.Silverlight
             Route(target, e => e.RaiseMouseLeftButtonDown(new MouseButtonEventArgs(at)));
             Route(target, e => e.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(at)));
             DateTime now = DateTime.UtcNow;
-            nextFrame = now + TimeSpan.FromMilliseconds(5);
+            nextFrame = now;
+            holdUntil = now + TimeSpan.FromMilliseconds(25);
             if (pacedUntil < now + 4 * FrameTime)
                 pacedUntil = now + 4 * FrameTime;
         }

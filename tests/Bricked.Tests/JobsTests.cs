@@ -54,11 +54,7 @@ namespace Bricked.Tests
             Assert.Null(Play.shown("life3"));
             Assert.Equal(27, Host.Show().Split('\n').Count(l => l.Trim().StartsWith("Brick ")));
 
-            Play.to_menu();
-            Host.Down(Key.K);
-            Host.Down(Key.A);
-            Host.Down(Key.T);
-            Host.Wait(1);
+            Play.start_at_minus_1();
             Assert.EndsWith("\"Round: 1    Level: -1 of 10\"", Play.shown("leveltext"));
             Assert.Equal(1, Host.Show().Split('\n').Count(l => l.Trim().StartsWith("Brick ")));
         }
@@ -84,14 +80,7 @@ namespace Bricked.Tests
         [Fact]
         public void A_cleared_level_loads_the_next_round()
         {
-            Play.to_menu();
-            Host.Down(Key.K);
-            Host.Down(Key.A);
-            Host.Down(Key.T);
-            Host.Wait(1);
-            Host.Up(Key.K);
-            Host.Up(Key.A);
-            Host.Up(Key.T);
+            Play.start_at_minus_1();
             Play.press(Key.Space);
             Host.Wait(200);
             Assert.EndsWith("\"60\"", Play.shown("scoreText"));

@@ -58,6 +58,21 @@ namespace Bricked.Tests
             Host.Up(Key.Left);
         }
 
+        /// <summary>
+        /// Holding K, A and T together in the menu starts a game at level -1.
+        /// </summary>
+        public static void start_at_minus_1()
+        {
+            to_menu();
+            Host.Down(Key.K);
+            Host.Down(Key.A);
+            Host.Down(Key.T);
+            Host.Wait(1);
+            Host.Up(Key.K);
+            Host.Up(Key.A);
+            Host.Up(Key.T);
+        }
+
         public static void press(Key key)
         {
             Host.Down(key);
