@@ -113,14 +113,13 @@ namespace System.Windows.Controls
     {
         public string Text { get; set; } = "";
         public int MaxLength { get; set; }
-        public double FontSize { get; set; } = 11;
 
         /// <summary>
-        /// One line of text with its border.
+        /// One line of text at the default font size, with its border.
         /// </summary>
         internal override Point Measure()
         {
-            return new Point(0, FontSize * 2);
+            return new Point(0, 22);
         }
     }
 
@@ -218,7 +217,6 @@ namespace System.Windows.Media
     public class PlaneProjection : Projection
     {
         public double GlobalOffsetX { get; set; }
-        public double GlobalOffsetY { get; set; }
         public double RotationY { get; set; }
     }
 

@@ -18,7 +18,7 @@ namespace Stubs.Silverlight
 {
     public static class Host
     {
-        public static readonly TimeSpan FrameTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
+        static readonly TimeSpan FrameTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
 
         static readonly ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
         static Application app;
@@ -233,10 +233,7 @@ namespace Stubs.Silverlight
                 at.Y += (double)element.GetValue(Canvas.TopProperty);
                 PlaneProjection plane = element.Projection as PlaneProjection;
                 if (plane != null)
-                {
                     at.X += plane.GlobalOffsetX;
-                    at.Y += plane.GlobalOffsetY;
-                }
             }
             return at;
         }

@@ -230,7 +230,6 @@ namespace System.Windows.Input
 {
     public enum Key
     {
-        None,
         Escape,
         Space,
         Left,
