@@ -52,11 +52,11 @@ namespace Bricked.Tests
             Assert.EndsWith("\"0\"", Play.shown("scoreText"));
             Assert.NotNull(Play.shown("life2"));
             Assert.Null(Play.shown("life3"));
-            Assert.Equal(27, Host.Show().Split('\n').Count(l => l.Trim().StartsWith("Brick ")));
+            Assert.Equal(27, Play.shown_of_type("Brick").Count);
 
             Play.start_at_minus_1();
             Assert.EndsWith("\"Round: 1    Level: -1 of 10\"", Play.shown("leveltext"));
-            Assert.Equal(1, Host.Show().Split('\n').Count(l => l.Trim().StartsWith("Brick ")));
+            Assert.Equal(1, Play.shown_of_type("Brick").Count);
         }
 
         [Fact]
@@ -67,7 +67,7 @@ namespace Bricked.Tests
             Host.Wait(60);
             Host.Up(Key.Right);
             Assert.StartsWith("Image user 240,450", Play.shown("user"));
-            Assert.StartsWith("Ball 625,435", Host.Show().Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("Ball ")));
+            Assert.StartsWith("Ball 625,435", Play.shown_of_type("Ball")[0]);
 
             Host.Down(Key.Left);
             Host.Wait(48);
@@ -85,7 +85,7 @@ namespace Bricked.Tests
             Host.Wait(200);
             Assert.EndsWith("\"60\"", Play.shown("scoreText"));
             Assert.EndsWith("\"Round: 2    Level: 1 of 10\"", Play.shown("leveltext"));
-            Assert.Equal(27, Host.Show().Split('\n').Count(l => l.Trim().StartsWith("Brick ")));
+            Assert.Equal(27, Play.shown_of_type("Brick").Count);
         }
 
         [Fact]
@@ -131,16 +131,16 @@ namespace Bricked.Tests
             Host.Wait(30);
             Play.press(Key.P);
             Assert.Equal(new short[] { 3, 5 }, Play.screens().curScreens);
-            string ball = Host.Show().Split('\n').First(l => l.Trim().StartsWith("Ball "));
+            string ball = Play.shown_of_type("Ball")[0];
             Host.Wait(150);
             Assert.Contains("images/Continue.png", Host.Show());
-            Assert.Equal(ball, Host.Show().Split('\n').First(l => l.Trim().StartsWith("Ball ")));
+            Assert.Equal(ball, Play.shown_of_type("Ball")[0]);
 
             Host.Click(500, 320);
             Host.Wait(92);
             Assert.Equal(new short[] { 3 }, Play.screens().curScreens);
             Host.Wait(1);
-            Assert.NotEqual(ball, Host.Show().Split('\n').First(l => l.Trim().StartsWith("Ball ")));
+            Assert.NotEqual(ball, Play.shown_of_type("Ball")[0]);
 
             Host.Click(20, 10);
             Host.Wait(150);

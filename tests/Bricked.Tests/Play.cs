@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -161,7 +162,20 @@ namespace Bricked.Tests
         /// </summary>
         public static string shown(string name)
         {
-            return Host.Show().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Split(' ').Length > 1 && l.Split(' ')[1] == name);
+            return shown_lines().FirstOrDefault(l => l.Split(' ').Length > 1 && l.Split(' ')[1] == name);
+        }
+
+        /// <summary>
+        /// The show lines, without their indent, of the elements of one type shown.
+        /// </summary>
+        public static List<string> shown_of_type(string type)
+        {
+            return shown_lines().Where(l => l.StartsWith(type + " ")).ToList();
+        }
+
+        static IEnumerable<string> shown_lines()
+        {
+            return Host.Show().Split('\n').Select(l => l.Trim());
         }
 
         /// <summary>
