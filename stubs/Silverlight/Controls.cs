@@ -107,6 +107,7 @@ namespace System.Windows.Controls
         public string Text { get; set; } = "";
         public Brush Foreground { get; set; }
         public double FontSize { get; set; } = 11;
+        public TextWrapping TextWrapping { get; set; }
     }
 
     public class TextBox : FrameworkElement

@@ -47,6 +47,12 @@ namespace System.Windows
         Collapsed
     }
 
+    public enum TextWrapping
+    {
+        NoWrap,
+        Wrap
+    }
+
     public class DependencyProperty
     {
         internal readonly object DefaultValue;

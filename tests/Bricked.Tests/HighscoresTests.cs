@@ -42,7 +42,7 @@ namespace Bricked.Tests
                     Assert.True(shows("levelScoresName2", "ann"));
                     Assert.True(shows("levelScoresScore2", "120"));
                     Assert.True(shows("levelScoresName3", ""));
-                    Assert.StartsWith("TextBlock levelScoresScore2 1050,95 ", Play.shown("levelScoresScore2"));
+                    Assert.StartsWith("TextBlock levelScoresScore2 650,140 ", Play.shown("levelScoresScore2"));
                     Assert.Null(Play.shown("levelLoadingText"));
                 }
             }

@@ -19,11 +19,14 @@ namespace Bricked.Tests
 
             Host.Wait(260);
             Assert.Equal(new short[] { 2 }, Play.screens().curScreens);
-            Assert.Equal("Canvas screen1 -10,0 0.75", Play.shown("screen1"));
+            Assert.Equal("Canvas screen1 70,45 0.75", Play.shown("screen1"));
             string menu = Host.Show();
-            Assert.Contains("images/PlayGame.png", menu);
+            Assert.Contains("Image Image 151,65 1 images/PlayGame.png", menu);
             Assert.Contains("images/Instructions.png", menu);
             Assert.Contains("images/Highscores.png", menu);
+            Host.Click(152, 66);
+            Host.Wait(1);
+            Assert.Equal(new short[] { 3 }, Play.screens().curScreens);
         }
 
         [Fact]
@@ -32,7 +35,7 @@ namespace Bricked.Tests
             Play.to_menu();
             Host.Click(200, 130);
             Host.Wait(160);
-            Assert.Contains("\"Left and Right move the bat, Space launches the ball", Host.Show());
+            Assert.Contains("TextBlock 420,65 1 \"Left and Right move the bat, Space launches the ball", Host.Show());
             Assert.Contains("images/Menu.png", Host.Show());
             Assert.DoesNotContain("images/PlayGame.png", Host.Show());
 
