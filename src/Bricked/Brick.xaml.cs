@@ -187,6 +187,7 @@ namespace Bricked
                     brickZ -= (location.X - 400);
 
                     sidePlate1 = new Point(0, 0);
+                    sidePlate3 = new Point(0, size.Y - 2);
                     sidePlate4 = new Point(0, size.Y);
 
                     sizeChange = 70 * (0.25f * (float)(location.X - 400) / 100);

@@ -79,6 +79,9 @@ namespace Bricked
             ball.reset();
             gameOverlay.reset(1);
             gameState = 1;
+            // A game over returns before the death countdown is reset, so a restart resets it.
+            deathdelay = 180;
+            deathsize = 0;
             load_level(gameOverlay.get_level());
         }
         public void next_level()
@@ -148,7 +151,10 @@ namespace Bricked
 						if (!bricks[i].get_hittable())
 						{
 							if (bricks[i].update_death())
+							{
 								kill_brick(bricks[i]);
+								i--;
+							}
 						}
 					}
 					if (deathdelay <= 0)
@@ -213,7 +219,7 @@ namespace Bricked
                 for (int i = 0; i < bricks.Count(); i++)
                 {
                     // Unhittable bricks are dying. When update_death returns true, they are taken
-                    // off the canvas and out of the list.
+                    // off the canvas and out of the list, and the next brick moves to this index.
                     if (bricks[i].get_hittable())
                     {
                         if (collisions.check_collision(bricks[i].get_rect(), ball.get_location(), ball.get_radius()))
@@ -246,6 +252,7 @@ namespace Bricked
                         if (bricks[i].update_death())
                         {
                             kill_brick(bricks[i]);
+                            i--;
                         }
                     }
                 }

@@ -147,7 +147,7 @@ namespace Bricked
                 case 2:
                     {
                         screen1_content_switch(1);
-                        screen1_content_switch(1);
+                        screen2_content_switch(1);
                         screen2_active = false;
                     }
                     break;

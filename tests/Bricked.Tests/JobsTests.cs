@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Controls;
 using System.Windows.Input;
 using Stubs.Silverlight;
 using Xunit;
@@ -108,6 +109,17 @@ namespace Bricked.Tests
             Assert.Equal(new short[] { 3, 4 }, Play.screens().curScreens);
             Assert.Contains("GameOver", Host.Show());
             Assert.Contains("Game 0,0 1", Host.Show());
+
+            // A game restarted with add() after its game over animates its next death again.
+            Game game = ((Canvas)Play.screens().Content).Children.OfType<Game>().Single();
+            game.add();
+            Play.screens().curScreens.Remove(4);
+            Play.press(Key.Space);
+            Host.Down(Key.Left);
+            Host.Wait(240);
+            Host.Up(Key.Left);
+            Assert.NotNull(Play.shown("deadZONE2"));
+            Assert.NotNull(Play.shown("life2"));
         }
 
         [Fact]
