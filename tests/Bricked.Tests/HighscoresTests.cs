@@ -124,6 +124,16 @@ namespace Bricked.Tests
                 Host.Move(50, 560);
                 Host.Wait(1);
                 Assert.Contains("images/buttons/return_2.png", Host.Show());
+
+                // Entries whose elements follow one another with nothing between them.
+                using (HttpListener compact = Play.answering("<highscores><name>cy</name><score>900</score><name>di</name><score>800</score></highscores>"))
+                {
+                    screen.add();
+                    Play.wait_until(() => shows("levelScoresScore1", "900"));
+                    Assert.True(shows("levelScoresName1", "cy"));
+                    Assert.True(shows("levelScoresName2", "di"));
+                    Assert.True(shows("levelScoresScore2", "800"));
+                }
             }
         }
 

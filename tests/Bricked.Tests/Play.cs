@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -112,12 +113,45 @@ namespace Bricked.Tests
         /// </summary>
         public static HttpListener server()
         {
+            return Stubs.HighscoreServer.Program.Start(proxy());
+        }
+
+        /// <summary>
+        /// Points the web requests at a listener that answers each of them with the same text.
+        /// </summary>
+        public static HttpListener answering(string text)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://*:" + proxy() + "/");
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        byte[] body = Encoding.UTF8.GetBytes(text);
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                    // The listener was closed.
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        static int proxy()
+        {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
-            return Stubs.HighscoreServer.Program.Start(port);
+            return port;
         }
 
         static int port;

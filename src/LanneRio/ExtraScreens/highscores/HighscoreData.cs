@@ -36,8 +36,12 @@ namespace LanneRio.ExtraScreens.highscores
                 XmlReader _xmlReader = XmlReader.Create(_stringReader);
                 int nameCount = 0;
                 int scoreCount = 0;
-                while (_xmlReader.Read())
+                // ReadInnerXml leaves the reader on the node after the element, which may be the
+                // next element, so the loop reads on only when nothing has moved it.
+                bool moved = false;
+                while (moved || _xmlReader.Read())
                 {
+                    moved = false;
                     switch (_xmlReader.NodeType)
                     {
                         case XmlNodeType.Element: // The node is an element.
@@ -46,6 +50,7 @@ namespace LanneRio.ExtraScreens.highscores
                                 if (nameCount < 10)
                                 {
                                     Names[nameCount] = _xmlReader.ReadInnerXml();
+                                    moved = true;
                                 }
                                 nameCount++;
                             }
@@ -54,6 +59,7 @@ namespace LanneRio.ExtraScreens.highscores
                                 if (scoreCount < 10)
                                 {
                                     Score[scoreCount] = _xmlReader.ReadInnerXml();
+                                    moved = true;
                                 }
                                 scoreCount++;
                             }
