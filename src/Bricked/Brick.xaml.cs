@@ -335,102 +335,102 @@ namespace Bricked
             switch (type)
             {
                 case 1:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)85, (byte)0, (byte)0);
+                    newStroke.Color = Color.FromArgb(255, 85, 0, 0);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)0);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)0);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)255, (byte)0, (byte)0);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)0);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)0);
+                    gradSideCol1.Color = Color.FromArgb(255, 204, 0, 0);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 204, 0, 0);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 255, 0, 0);
+                    gradMainCol2.Color = Color.FromArgb(255, 204, 0, 0);
+                    gradMainCol3.Color = Color.FromArgb(255, 204, 0, 0);
                     break;
                 case 2:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)85, (byte)85, (byte)0);
+                    newStroke.Color = Color.FromArgb(255, 85, 85, 0);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)204, (byte)204, (byte)0);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)204, (byte)204, (byte)0);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)255, (byte)255, (byte)0);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)204, (byte)204, (byte)0);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)204, (byte)204, (byte)0);
+                    gradSideCol1.Color = Color.FromArgb(255, 204, 204, 0);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 204, 204, 0);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 255, 255, 0);
+                    gradMainCol2.Color = Color.FromArgb(255, 204, 204, 0);
+                    gradMainCol3.Color = Color.FromArgb(255, 204, 204, 0);
                     break;
                 case 3:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)0, (byte)85, (byte)0);
+                    newStroke.Color = Color.FromArgb(255, 0, 85, 0);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)0);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)0);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)255, (byte)0);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)0);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)0);
+                    gradSideCol1.Color = Color.FromArgb(255, 0, 204, 0);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 0, 204, 0);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 0, 255, 0);
+                    gradMainCol2.Color = Color.FromArgb(255, 0, 204, 0);
+                    gradMainCol3.Color = Color.FromArgb(255, 0, 204, 0);
                     break;
                 case 4:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)0, (byte)85, (byte)85);
+                    newStroke.Color = Color.FromArgb(255, 0, 85, 85);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)204);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)204);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)255, (byte)255);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)204);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)0, (byte)204, (byte)204);
+                    gradSideCol1.Color = Color.FromArgb(255, 0, 204, 204);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 0, 204, 204);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 0, 255, 255);
+                    gradMainCol2.Color = Color.FromArgb(255, 0, 204, 204);
+                    gradMainCol3.Color = Color.FromArgb(255, 0, 204, 204);
                     break;
                 case 5:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)85);
+                    newStroke.Color = Color.FromArgb(255, 0, 0, 85);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)204);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)204);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)255);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)204);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)204);
+                    gradSideCol1.Color = Color.FromArgb(255, 0, 0, 204);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 0, 0, 204);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 0, 0, 255);
+                    gradMainCol2.Color = Color.FromArgb(255, 0, 0, 204);
+                    gradMainCol3.Color = Color.FromArgb(255, 0, 0, 204);
                     break;
                 case 6:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)85, (byte)0, (byte)85);
+                    newStroke.Color = Color.FromArgb(255, 85, 0, 85);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)204);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)204);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)255, (byte)0, (byte)255);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)204);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)204, (byte)0, (byte)204);
+                    gradSideCol1.Color = Color.FromArgb(255, 204, 0, 204);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 204, 0, 204);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 255, 0, 255);
+                    gradMainCol2.Color = Color.FromArgb(255, 204, 0, 204);
+                    gradMainCol3.Color = Color.FromArgb(255, 204, 0, 204);
                     break;
                 case 7:
-                    newStroke.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)0);
+                    newStroke.Color = Color.FromArgb(255, 0, 0, 0);
                     botPlate.Stroke = newStroke;
                     sidePlate.Stroke = newStroke;
                     frontPlate.Stroke = newStroke;
 
-                    gradSideCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)0);
-                    gradSideCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradBotCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)0);
-                    gradBotCol2.Color = Color.FromArgb((byte)255, (byte)51, (byte)51, (byte)51);
-                    gradMainCol1.Color = Color.FromArgb((byte)255, (byte)0, (byte)0, (byte)0);
-                    gradMainCol2.Color = Color.FromArgb((byte)255, (byte)50, (byte)0, (byte)50);
-                    gradMainCol3.Color = Color.FromArgb((byte)255, (byte)50, (byte)0, (byte)50);
+                    gradSideCol1.Color = Color.FromArgb(255, 0, 0, 0);
+                    gradSideCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradBotCol1.Color = Color.FromArgb(255, 0, 0, 0);
+                    gradBotCol2.Color = Color.FromArgb(255, 51, 51, 51);
+                    gradMainCol1.Color = Color.FromArgb(255, 0, 0, 0);
+                    gradMainCol2.Color = Color.FromArgb(255, 50, 0, 50);
+                    gradMainCol3.Color = Color.FromArgb(255, 50, 0, 50);
                     break;
             }
         }
