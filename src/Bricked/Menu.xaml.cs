@@ -197,7 +197,7 @@ namespace Bricked
                             curDelayMenu1 = 0;
                             curTimerMenu1--;
                             System.Random myRandom = new System.Random();
-                            screen1.Opacity = (float)(myRandom.Next(1, 750) / 1000f);
+                            screen1.Opacity = myRandom.Next(1, 750) / 1000f;
                         }
                         for (int i = 0; i < buttons.Count(); i++)
                         {
@@ -253,7 +253,7 @@ namespace Bricked
                                 curDelayMenu2 = 0;
                                 curTimerMenu2--;
                                 System.Random myRandom = new System.Random();
-                                screen2.Opacity = (float)(myRandom.Next(1, 750) / 1000f);
+                                screen2.Opacity = myRandom.Next(1, 750) / 1000f;
                             }
                         }
                         else

@@ -92,7 +92,7 @@ namespace Bricked {
                             Random r = new Random();
                             // Integer r.Next(1, 750) divided by 1000 gives opacity between 0.001
                             // and 0.749.
-                            screen.Opacity = (double)(r.Next(1, 750) / 1000f);
+                            screen.Opacity = r.Next(1, 750) / 1000f;
                         }
                     } else {
                         screen.Opacity = .75;
