@@ -55,19 +55,19 @@ namespace LanneRio.Objects
             {
                 return true;
             }
-            else if (check_collision(new Point(Square.X, Square.Y), new Point(circleCenter.X, circleCenter.Y), Radius))
+            else if (check_collision(new Point(Square.X, Square.Y), circleCenter, Radius))
             {
                 return true;
             }
-            else if (check_collision(new Point(Square.X + Square.Width, Square.Y), new Point(circleCenter.X, circleCenter.Y), Radius))
+            else if (check_collision(new Point(Square.X + Square.Width, Square.Y), circleCenter, Radius))
             {
                 return true;
             }
-            else if (check_collision(new Point(Square.X + Square.Width, Square.Y + Square.Height), new Point(circleCenter.X, circleCenter.Y), Radius))
+            else if (check_collision(new Point(Square.X + Square.Width, Square.Y + Square.Height), circleCenter, Radius))
             {
                 return true;
             }
-            else if (check_collision(new Point(Square.X, Square.Y + Square.Height), new Point(circleCenter.X, circleCenter.Y), Radius))
+            else if (check_collision(new Point(Square.X, Square.Y + Square.Height), circleCenter, Radius))
             {
                 return true;
             }
