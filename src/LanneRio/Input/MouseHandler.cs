@@ -42,8 +42,7 @@ namespace LanneRio.Input
         /// </summary>
         public bool left_click()
         {
-            DateTime location = DateTime.Now;
-            if (location < last_leftDown)
+            if (DateTime.Now < last_leftDown)
             {
                 return true;
             }
