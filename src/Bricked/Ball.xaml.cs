@@ -221,7 +221,7 @@ namespace Bricked
                                                 && location.X + get_radius() > Square.X && location.X - get_radius() < Square.X + Square.Width)
                 {
                     //from up
-                    bUp = (location.Y + 15) - Square.Top;
+                    bUp = (location.Y + get_radius()) - Square.Top;
                     
                 }
             }
@@ -231,7 +231,7 @@ namespace Bricked
                               && location.X + get_radius() > Square.X && location.X - get_radius() < Square.X + Square.Width)
                 {
                     //from down
-                    bDown = Square.Bottom - (location.Y - 15);
+                    bDown = Square.Bottom - (location.Y - get_radius());
                 }
             }
             if (directionAngle >= 180 && directionAngle <= 360)
@@ -240,7 +240,7 @@ namespace Bricked
                                     && location.Y + get_radius() > Square.Y && location.Y - get_radius() < Square.Y + Square.Height)
                 {
                     //from left
-                    bLeft = (location.X + 15) - Square.Left;
+                    bLeft = (location.X + get_radius()) - Square.Left;
                 }
             }
             if (directionAngle >= 0 && directionAngle <= 180)
@@ -249,7 +249,7 @@ namespace Bricked
                                     && location.Y + get_radius() > Square.Y && location.Y - get_radius() < Square.Y + Square.Height)
                 {
                     //from right
-                    bRight = Square.Right - (location.X - 15);
+                    bRight = Square.Right - (location.X - get_radius());
                 }
             }
 
